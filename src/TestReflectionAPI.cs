@@ -78,6 +78,10 @@ namespace MyReflection{
             catch (Exception ex) 
 			{
                 System.Console.WriteLine(ex.ToString());
+                // A partial or empty file is not left behind, and the exit code reports the failure.
+                xtw.Close();
+                System.IO.File.Delete(strOutput);
+                Environment.ExitCode = 1;
 			}				
             myTypes = null;
             myAssambly = null;

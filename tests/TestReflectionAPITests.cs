@@ -1,5 +1,6 @@
 namespace MyReflection.Tests
 {
+    using System;
     using System.IO;
     using System.Linq;
     using System.Xml;
@@ -55,7 +56,10 @@ namespace MyReflection.Tests
             string folder = NewFolder();
             File.WriteAllText(folder + "notes.dll", "plain text");
             new TestReflectionAPI(folder + "notes.dll", folder);
-            Assert.DoesNotContain("<assembly", File.ReadAllText(folder + "CustomInfoXML.xml"));
+            int exitCode = Environment.ExitCode;
+            Environment.ExitCode = 0;
+            Assert.Equal(1, exitCode);
+            Assert.False(File.Exists(folder + "CustomInfoXML.xml"));
         }
     }
 }
