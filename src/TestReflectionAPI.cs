@@ -8,7 +8,7 @@ namespace MyReflection{
 		public TestReflectionAPI(string strPath, string destPath)
 		{
 			Type[] myTypes;
-			Assembly myAssambly;
+			Assembly myAssembly;
             // The file name is appended directly, so destPath must already end with a directory
             // separator.
             string strOutput = destPath + "CustomInfoXML.xml";
@@ -17,12 +17,12 @@ namespace MyReflection{
             xtw.Formatting = Formatting.Indented;
             try
 			{
-				myAssambly = Assembly.LoadFrom(strPath);
+				myAssembly = Assembly.LoadFrom(strPath);
                 xtw.WriteStartElement("assembly");
 				//assembly name
-				string strAssemblyName = myAssambly.GetName().ToString().Substring(0, myAssambly.FullName.IndexOf(","));              
+				string strAssemblyName = myAssembly.GetName().ToString().Substring(0, myAssembly.FullName.IndexOf(","));              
                 xtw.WriteAttributeString("name", strAssemblyName);
-				myTypes = myAssambly.GetTypes();
+				myTypes = myAssembly.GetTypes();
 				foreach(Type myType in myTypes)
 				{ 
 					if(myType.IsClass)
@@ -84,7 +84,7 @@ namespace MyReflection{
                 Environment.ExitCode = 1;
 			}				
             myTypes = null;
-            myAssambly = null;
+            myAssembly = null;
             xtw.Close();
 			return;
 		}
