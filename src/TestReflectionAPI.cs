@@ -12,7 +12,6 @@ namespace MyReflection{
             // The file name is appended directly, so destPath must already end with a directory
             // separator.
             string strOutput = destPath + "CustomInfoXML.xml";
-			XmlDocument docFinal = new XmlDocument();
 			XmlTextWriter xtw = new XmlTextWriter(strOutput, System.Text.Encoding.UTF8);
             xtw.Formatting = Formatting.Indented;
             try
@@ -91,8 +90,7 @@ namespace MyReflection{
 
         public bool isSubclass(Type t) 
 		{
-			Type superType = null;
-			superType = t.BaseType;
+			Type superType = t.BaseType;
 			if(superType != null)
 			{
 				return true;
@@ -102,7 +100,7 @@ namespace MyReflection{
 		public static void Main(string[] args)
 		{
 			// Expects two arguments, the library path and the output folder.
-			TestReflectionAPI tra = new TestReflectionAPI(args[0], args[1]);
+			new TestReflectionAPI(args[0], args[1]);
 		}
     }
 }
