@@ -46,7 +46,7 @@ namespace MyReflection{
 						{
 							//the start element
 							xtw.WriteStartElement("attribute");
-							xtw.WriteAttributeString("name", mypropertyInfo.Name.ToString());
+							xtw.WriteAttributeString("name", mypropertyInfo.Name);
 							xtw.WriteAttributeString("type", mypropertyInfo.PropertyType.ToString());
 							xtw.WriteAttributeString("declaringtype", mypropertyInfo.DeclaringType.ToString());
 							string myBaseType = "";
